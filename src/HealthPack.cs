@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.Assertions;
+
+/// <summary>
+/// Only holds data for whatever picks it up.
+/// </summary>
+public class HealthPack : MonoBehaviour
+{
+    public int healthRecovered;
+}
