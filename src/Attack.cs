@@ -21,8 +21,7 @@ public class Attack : ScriptableObject {
 
     public IEnumerator LaunchAttack() {
         foreach(Shot shot in shots) {
-            float waitTime = shot.getWatiTime();
-            shot.LaunchShot();
+            float waitTime = shot.Shoot();
             // A shot with a wait sets the trigger halfway through it, so a 1 s wait gives 0.5 s,
             // trigger, 0.5 s. Zero-wait shots all fire in the same frame.
             if (waitTime > 0) {

@@ -9,6 +9,7 @@ public class BlackoutTransition : Transition
   public BlackoutTransition(float duration, GameObject origin, GameObject destination, string entryDoor,
     GameObject transitionObject) : base(duration, origin, destination, entryDoor, transitionObject)
   {
+    Blackout.SetActive(true);
   }
 
   protected GameObject Blackout

@@ -95,7 +95,7 @@ public class LevelManager : MonoBehaviour
         StartTransition(TransitionStyle, TransitionDuration, room, entryDoor);
     }
 
-    public void ImmediatelyLoadRoom(RoomName room, string entryDoor)
+    public void ImmediatelyLoadRoom(RoomName room, string entryDoor = null)
     {
         StartTransition(TransitionStyle.None, 0.0f, room, entryDoor);
     }

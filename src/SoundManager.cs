@@ -4,48 +4,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-public enum SoundEnum
-{
-    error,
-
-    //Sound Tracks
-    level_normal,
-    level_alt_square,
-    level_saw,
-    level_triangle,
-    main_theme,
-    boss_theme,
-    dies_irae,
-
-    //Sound Effects
-    explosion1,
-    whoosh1,
-    walking,
-    transition01Explosion,
-    
-    BatDeath,
-    BossDeath,
-    FlameDeath,
-    SlimeDeath,
-
-    DoorUnlock,
-    ElevatorMotion,
-    ElevatorShake,
-
-    EnemyShoot,
-    EnemyHit,
-
-    PlayerShoot,
-    PlayerHurt,
-
-    BatteryPickup,
-    GunPickup,
-    HeartPickup,
-    KeyPickup,
-    WatchPickup,
-    DynamitePickup
-}
-
 public class SoundManager : MonoBehaviour 
 {
 	public AudioClip track_level_normal;
@@ -183,7 +141,7 @@ public class SoundManager : MonoBehaviour
   public void AttachSound(GameObject obj, SoundEnum request, bool loop = false, float pitch = 1.0f, float volume = 1.0f)
   {
 
-    if (request != SoundEnum.error)
+    if (request != SoundEnum.none)
     {
       // A new AudioSource is added on every call and never removed here, so repeated calls stack
       // sources on the same object.
@@ -219,7 +177,7 @@ public class SoundManager : MonoBehaviour
   public void StartSoundTrack(SoundEnum request)
   {
     //If it's not the error track
-    if(request != SoundEnum.error)
+    if(request != SoundEnum.none)
     {
       // Fades the existing source, but the new track is attached right away, so the old one fades
       // under it for 5 seconds.
