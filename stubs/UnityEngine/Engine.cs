@@ -21,7 +21,8 @@ namespace UnityEngine
         internal static readonly List<Object> destroyQueue = new List<Object>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<AsyncOperation> loadOps = new List<AsyncOperation>();
-        static string pendingScene;
+        static string pendingScene, asyncScene;
+        static int asyncFrame;
         static bool building, inFrame, loading;
         static int frame;
         static double accumulator;
@@ -73,6 +74,8 @@ namespace UnityEngine
                 }
             }
             finally { inFrame = false; }
+            // An async load finishes at the end of a frame after the one that asked for it.
+            if (asyncScene != null && asyncFrame < frame) { pendingScene = asyncScene; asyncScene = null; }
             FlushLoads();
         }
 
@@ -110,7 +113,7 @@ namespace UnityEngine
                 foreach (var c in g.components) c.destroyed = true;
             }
             all.Clear(); scenes.Clear(); prefabs.Clear(); destroyQueue.Clear(); coroutines.Clear(); loadOps.Clear();
-            pendingScene = SceneName = null;
+            pendingScene = asyncScene = SceneName = null;
             QuitRequested = false;
             frame = 0;
             accumulator = Time.now = 0;
@@ -146,7 +149,8 @@ namespace UnityEngine
         {
             var op = new AsyncOperation();
             loadOps.Add(op);
-            LoadScene(name);
+            asyncScene = name;
+            asyncFrame = frame;
             return op;
         }
 
@@ -223,7 +227,9 @@ namespace UnityEngine
             if (o is MonoBehaviour mb)
             {
                 if (mb.live) { mb.live = false; Call(mb, "OnDisable"); }
-                if (mb.awake) Call(mb, "OnDestroy");
+                // A failure while a scene unloads is logged, and the unload goes on.
+                try { if (mb.awake) Call(mb, "OnDestroy"); }
+                catch (Exception e) when (loading) { Debug.LogError(e.GetType().Name + ": " + e.Message); }
                 StopCoroutines(mb);
             }
             o.destroyed = true;
