@@ -206,6 +206,7 @@ public class HUD : MonoBehaviour
 	public void HideDeathScreen()
 	{
     ticking = true;
+    deathscreenanimation = false;
     deathScreen.SetActive(false);
     SetShatter(false);
 	}

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -40,6 +41,11 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             components.Add(c);
+            // As the engine's serializer does: a serialized field of a [Serializable] class is never null.
+            foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.FieldType.IsClass && f.FieldType.IsSerializable
+                    && f.FieldType.GetConstructor(Type.EmptyTypes) != null && f.GetValue(c) == null)
+                    f.SetValue(c, Activator.CreateInstance(f.FieldType));
             if (c is MonoBehaviour mb) Engine.RefreshOne(mb);
             return c;
         }
