@@ -43,7 +43,7 @@ namespace UnityEngine
             components.Add(c);
             // As the engine's serializer does: a serialized field of a [Serializable] class is never null.
             foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.FieldType.IsClass && f.FieldType.IsSerializable
+                if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false)
                     && f.FieldType.GetConstructor(Type.EmptyTypes) != null && f.GetValue(c) == null)
                     f.SetValue(c, Activator.CreateInstance(f.FieldType));
             if (c is MonoBehaviour mb) Engine.RefreshOne(mb);
