@@ -45,11 +45,6 @@ namespace UnityEngine
         {
             if (routine != null) routine.stopped = true;
         }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var c in Engine.coroutines) if (c.root == routine) c.stopped = true;
-        }
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     // World position = parent's world position + localPosition; rotation and scale are not inherited.

@@ -62,7 +62,7 @@ namespace UnityEngine
                 }
                 Each("Update");
                 foreach (var co in coroutines.ToArray())
-                    if (!co.stopped && co.frame < frame && (co.wait == null || co.wait.stopped) && Time.now >= co.resumeAt - 1e-6)
+                    if (!co.stopped && co.frame < frame && Time.now >= co.resumeAt - 1e-6)
                         Advance(co);
                 coroutines.RemoveAll(c => c.stopped);
                 Animator.UpdateAll(Time.deltaTime);
@@ -269,8 +269,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { owner = owner, root = routine };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = owner, routine = routine };
             coroutines.Add(co);
             Advance(co);
             return co;
@@ -281,31 +280,13 @@ namespace UnityEngine
             foreach (var c in coroutines) if (c.owner == (object)mb) c.stopped = true;
         }
 
-        // Runs the coroutine to its next yield; nested enumerators run inside it.
+        // Runs the coroutine to its next yield: null waits a frame, WaitForSeconds scaled time.
         static void Advance(Coroutine co)
         {
             co.frame = frame;
-            co.wait = null;
             co.resumeAt = 0;
-            while (!co.stopped)
-            {
-                var top = co.stack.Peek();
-                if (!top.MoveNext())
-                {
-                    co.stack.Pop();
-                    if (co.stack.Count == 0) co.stopped = true;
-                    continue;
-                }
-                if (co.stopped) return;
-                switch (top.Current)
-                {
-                    case IEnumerator nested: co.stack.Push(nested); continue;
-                    case Coroutine other when !other.stopped: co.wait = other; return;
-                    case Coroutine _: continue;
-                    case WaitForSeconds w: co.resumeAt = Time.now + w.seconds; return;
-                    default: return; // null: next frame
-                }
-            }
+            if (!co.routine.MoveNext()) co.stopped = true;
+            else if (co.routine.Current is WaitForSeconds w) co.resumeAt = Time.now + w.seconds;
         }
 
         // ---- Instantiate ----

@@ -8,7 +8,6 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero => new Vector2(0, 0);
-        public static Vector2 one => new Vector2(1, 1);
         public float magnitude => (float)System.Math.Sqrt(x * x + y * y);
         public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
@@ -76,11 +75,6 @@ namespace UnityEngine
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color white => new Color(1, 1, 1);
-        public static Color black => new Color(0, 0, 0);
-        public static Color clear => new Color(0, 0, 0, 0);
-        public static Color red => new Color(1, 0, 0);
-        public static Color green => new Color(0, 1, 0);
-        public static Color yellow => new Color(1, 0.92f, 0.016f);
     }
 
     public static class Mathf
@@ -90,15 +84,12 @@ namespace UnityEngine
         public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static float Cos(float f) => (float)System.Math.Cos(f);
         public static float Sin(float f) => (float)System.Math.Sin(f);
-        public static float Sqrt(float f) => (float)System.Math.Sqrt(f);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0, 1);
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
         public static int Max(int a, int b) => a > b ? a : b;
-        public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float PingPong(float t, float length)
         {
             float m = t % (2 * length);
@@ -116,7 +107,7 @@ namespace UnityEngine
         public static float Range(float min, float max) => min + value * (max - min);
         public static Vector2 insideUnitCircle
         {
-            get { float r = Mathf.Sqrt(value), a = value * 2 * Mathf.PI; return new Vector2(r * Mathf.Cos(a), r * Mathf.Sin(a)); }
+            get { float r = (float)System.Math.Sqrt(value), a = value * 2 * Mathf.PI; return new Vector2(r * Mathf.Cos(a), r * Mathf.Sin(a)); }
         }
     }
 }

@@ -17,7 +17,7 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         public Vector2 offset;
     }
 

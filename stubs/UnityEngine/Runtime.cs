@@ -20,8 +20,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12, Escape, Space
+        F1, F2, F3, F5, F9, F12, Escape
     }
 
     public static class Input
@@ -112,12 +111,10 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator root;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal bool stopped;      // finished or stopped
         internal int frame;         // frame of its last step
         internal double resumeAt;   // scaled time a WaitForSeconds waits for
-        internal Coroutine wait;    // a yielded coroutine it waits for
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
