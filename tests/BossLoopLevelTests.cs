@@ -120,7 +120,7 @@ public class BossLoopLevelTests : Play
         Assert.Equal(20, boss.hp);
         Keys(140);
         Assert.False(boss.invulnerable);
-        Assert.NotEmpty(Object.FindObjectsOfType<SpriteRenderer>().Where(r => r.name == "Explosion(Clone)"));
+        Assert.Contains(Object.FindObjectsOfType<SpriteRenderer>(), r => r.name == "Explosion(Clone)");
         Assert.True(Printed("sound: effect_01_transition_explosion"));
         Assert.Equal(3, Attacks(boss));
         boss.LoseHP(5);
