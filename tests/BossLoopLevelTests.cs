@@ -7,24 +7,13 @@ using Xunit;
 // Jobs 15-22: moving and sleeping enemies, the boss, projectiles, game over, the time loop, level objects, levels.
 public class BossLoopLevelTests : Play
 {
-    static T C<T>(string name) => Find(name).GetComponent<T>();
     static Vector3 Pos(string name) => Find(name).transform.position;
-    static bool In(string name, string state) => C<Animator>(name).GetCurrentAnimatorStateInfo(0).IsName(state);
     static object Field(object o, string f) => o.GetType().GetField(f, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
     static int Attacks(BossEnemy b) => Enumerable.Range(0, 80).Select(_ => b.ChooseAttack()).Distinct().Count();
     static StatsManager Stats => StatsManager.Instance;
     static string Dialogue => TextOf("DialogueText");
     void Jump(string key) { Press(key); Keys(1); }
 
-    // Walks east past the frozen welcome line into Room 6.
-    void ToRoom6()
-    {
-        Keys(80, "d");
-        Press("space");
-        Press("space");
-        while (Find("Room 6(Clone)") == null) Keys(1, "d");
-        Keys(15);
-    }
 
     void Shoot(int times, string dir)
     {
@@ -52,7 +41,7 @@ public class BossLoopLevelTests : Play
     {
         Start();
         Jump("f2");
-        Assert.Equal("look_west", C<SpriteRenderer>("Turret").sprite.name);
+        Assert.Equal("look_west", Get<SpriteRenderer>("Turret").sprite.name);
         Keys(185);
         Assert.Contains(Object.FindObjectsOfType<EnemyProjectile>(), p => p.enemyInformation.enemyName == "Hunter");
         Keys(75);
@@ -60,7 +49,7 @@ public class BossLoopLevelTests : Play
         Assert.InRange(Pos("Blob").x, -1.2f, -0.5f);
         Assert.True(In("Blob", "Attack"));
         Keys(30, "d");
-        Assert.Equal("look_south", C<SpriteRenderer>("Turret").sprite.name);
+        Assert.Equal("look_south", Get<SpriteRenderer>("Turret").sprite.name);
         Shoot(2, "left");
         Keys(20);
         Assert.Null(Find("Blob"));
@@ -73,7 +62,7 @@ public class BossLoopLevelTests : Play
         Start();
         Jump("f3");
         Keys(330);
-        Assert.Equal(0, C<President>("President").hp);
+        Assert.Equal(0, Get<President>("President").hp);
         Assert.True(Player.gameover);
         Assert.Equal("MISSION FAILED! THE PRESIDENT IS DEAD!", TextOf("Title"));
     }
@@ -84,7 +73,7 @@ public class BossLoopLevelTests : Play
     {
         Start();
         Jump("f3");
-        var s = C<SleepingEnemy>("Sleeper");
+        var s = Get<SleepingEnemy>("Sleeper");
         s.LoseHP(3);
         Keys(20);
         Assert.True(In("Sleeper", "Sleeping"));
@@ -104,7 +93,7 @@ public class BossLoopLevelTests : Play
     {
         Start();
         Jump("f9");
-        var boss = C<BossEnemy>("Boss");
+        var boss = Get<BossEnemy>("Boss");
         var bar = new[] { "Green", "Yellow", "Red" }.Select(n => Find(n).GetComponent<UnityEngine.UI.Image>()).ToArray();
         Assert.Equal(2, Attacks(boss));
         boss.LoseHP(10);
@@ -168,7 +157,7 @@ public class BossLoopLevelTests : Play
         var b = (GameObject)Object.Instantiate(Resources.Load("EnemyProjectile"), new Vector3(1.5f, 300, 0), Quaternion.identity);
         b.GetComponent<Rigidbody2D>().velocity = new Vector2(5, 0);
         Keys(20);
-        Assert.Equal(2, C<President>("President").hp);
+        Assert.Equal(2, Get<President>("President").hp);
     }
 
     // The level 2 sample session: killed by a Double Star bullet, then r restarts the level.
@@ -224,7 +213,7 @@ public class BossLoopLevelTests : Play
         Jump("f2");
         Keys(20, "d");
         Press("up");
-        float hand = Hand();
+        float hand = Hand;
         Keys(1, "r");
         Assert.Equal(new Vector3(0, 200, 0), Player.transform.position);
         var ghost = Object.FindObjectOfType<Ghost>();
@@ -235,10 +224,9 @@ public class BossLoopLevelTests : Play
         Keys(22);
         Assert.Equal(x, ghost.transform.position.x, 3);
         Assert.True(Printed("sound: PlayerShoot (volume 0.5)"));
-        Assert.True(Hand() < hand);
+        Assert.True(Hand < hand);
     }
 
-    static float Hand() => (360 - Find("BigHand").transform.eulerAngles.z) % 360;
 
     class Source : IPlayerInputSource
     {
@@ -269,8 +257,9 @@ public class BossLoopLevelTests : Play
     public void Job21_Room6WallHiddenRoomAndElevator()
     {
         Start();
-        ToRoom6();
-        var wall = C<SpriteRenderer>("CrackedWall");
+        IntoEastDoor();
+        Keys(15);
+        var wall = Get<SpriteRenderer>("CrackedWall");
         Press("right");
         Keys(45);
         Assert.Equal("crack2", wall.sprite.name);
@@ -296,14 +285,14 @@ public class BossLoopLevelTests : Play
     public void Job21_Level0Decor()
     {
         Start();
-        Assert.Contains(C<SpriteRenderer>("Rocks").sprite.name, new[] { "rocks1", "rocks2", "rocks3" });
-        Assert.Contains(C<SpriteRenderer>("Floor").sprite.name, new[] { "floor1", "floor2", "floor3" });
+        Assert.Contains(Get<SpriteRenderer>("Rocks").sprite.name, new[] { "rocks1", "rocks2", "rocks3" });
+        Assert.Contains(Get<SpriteRenderer>("Floor").sprite.name, new[] { "floor1", "floor2", "floor3" });
         Keys(5, "w");
-        Assert.True(C<SpriteRenderer>("Button w").color.g < 1);
-        Assert.Equal(Color.white, C<SpriteRenderer>("Button a").color);
+        Assert.True(Get<SpriteRenderer>("Button w").color.g < 1);
+        Assert.Equal(Color.white, Get<SpriteRenderer>("Button a").color);
         Keys(1);
-        Assert.Equal(Color.white, C<SpriteRenderer>("Button w").color);
-        var title = C<TMPro.TextMeshProUGUI>("LevelTitle");
+        Assert.Equal(Color.white, Get<SpriteRenderer>("Button w").color);
+        var title = Get<TMPro.TextMeshProUGUI>("LevelTitle");
         Assert.Equal(0.07f, title.color.a, 3);
         Keys(150);
         Assert.Equal(1f, title.color.a);
@@ -364,7 +353,7 @@ public class BossLoopLevelTests : Play
     {
         Start();
         Jump("f9");
-        var boss = C<BossEnemy>("Boss");
+        var boss = Get<BossEnemy>("Boss");
         boss.LoseHP(11);
         Keys(5);
         Assert.False(boss.invulnerable);
@@ -389,7 +378,7 @@ public class BossLoopLevelTests : Play
         Keys(40, "d");
         Assert.True(Player.hasMultipleDynamite);
         Jump("f9");
-        var boss = C<BossEnemy>("Boss");
+        var boss = Get<BossEnemy>("Boss");
         boss.LoseHP(10);
         Keys(2);
         Assert.True(boss.dynamiteOneDialogue.activeSelf);
@@ -429,6 +418,6 @@ public class BossLoopLevelTests : Play
         Keys(1, "r");
         Keys(5);
         Assert.False(In("WatchBG", "Shatter"));
-        Assert.Equal(3, C<President>("President").hp);
+        Assert.Equal(3, Get<President>("President").hp);
     }
 }

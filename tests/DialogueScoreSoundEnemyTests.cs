@@ -9,10 +9,7 @@ public class DialogueScoreSoundEnemyTests : Play
     string Line => Box("DialogueText").text;
     bool Shown(string box) => Game.dialogueManager.gameObject.activeSelf && Box(box).gameObject.activeSelf;
     static bool Paused => Game.levelManager.IsPaused();
-    static float Hand => (360 - Find("BigHand").transform.rotation.eulerAngles.z) % 360;
     static int Score => int.Parse(TextOf("Score"));
-    static T Get<T>(string name) => Find(name).GetComponent<T>();
-    static bool In(string name, string state) => Get<Animator>(name).GetCurrentAnimatorStateInfo(0).IsName(state);
     static Vector2[] Bullets(string from, float speed) => Object.FindObjectsOfType<EnemyProjectile>()
         .Where(p => Vector3.Distance(p.transform.position, Find(from).transform.position) < 1).Select(p => p.GetComponent<Rigidbody2D>().velocity)
         .Where(v => Mathf.Abs(v.magnitude - speed) < 0.01f).Select(v => v / speed).ToArray();

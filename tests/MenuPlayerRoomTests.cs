@@ -27,14 +27,6 @@ public class MenuPlayerRoomTests : Play
         Assert.True(done());
     }
 
-    // Walks east past the welcome dialogue until the east door starts the transition (Room 6 made).
-    void IntoEastDoor()
-    {
-        Keys(75, "d");
-        Press("space");
-        Press("space");
-        Until(() => Engine.Objects().Any(g => g.name == "Room 6(Clone)"), "d");
-    }
 
     [Fact]
     public void Job01_MenuPlayResetsStatsPulsesLoadingAndLoadsCutSceneThenGame()

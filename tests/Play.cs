@@ -45,9 +45,22 @@ public abstract class Play
         Keys(1);
     }
 
+    /// <summary>Walks east past the frozen welcome line until the east door starts the move to Room 6.</summary>
+    protected void IntoEastDoor()
+    {
+        Keys(75, "d");
+        Press("space");
+        Press("space");
+        for (int i = 0; i < 300 && Find("Room 6(Clone)") == null; i++) Keys(1, "d");
+        Assert.NotNull(Find("Room 6(Clone)"));
+    }
+
     protected static GameManager Game => GameManager.Instance;
     protected static Player Player => GameManager.Instance.Player;
     protected static GameObject Find(string name) => GameObject.Find(name);
+    protected static T Get<T>(string name) => Find(name).GetComponent<T>();
+    protected static bool In(string name, string state) => Get<Animator>(name).GetCurrentAnimatorStateInfo(0).IsName(state);
+    protected static float Hand => (360 - Find("BigHand").transform.eulerAngles.z) % 360;
     protected static string TextOf(string name) => Find(name).GetComponent<UnityEngine.UI.Text>().text;
     protected bool Printed(string part) => Log.Any(line => line.Contains(part));
     protected int Count(string part) => Log.Count(line => line.Contains(part));

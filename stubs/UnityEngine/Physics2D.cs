@@ -29,8 +29,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;   // the other object
-        public Collider2D collider;     // the other collider
-        public Rigidbody2D rigidbody;   // the other object's body, if any
     }
 
     public static class Physics2D
@@ -85,7 +83,7 @@ namespace UnityEngine
         }
 
         static Collision2D Hit(Collider2D other) =>
-            new Collision2D { gameObject = other.gameObject, collider = other, rigidbody = other.GetComponent<Rigidbody2D>() };
+            new Collision2D { gameObject = other.gameObject };
 
         static bool Overlap(Collider2D a, Collider2D b)
         {
