@@ -51,11 +51,12 @@ public static class Scenes
 
         inPrefab = true;
         playerShot = Prefab("PlayerProjectile", Bullet("PlayerProjectile", 9).AddComponent<Projectile>());
-        var ghostShot = Prefab("GhostProjectile", Bullet("GhostProjectile", 9).AddComponent<GhostProjectile>());
+        var pastSelf = Info(EnemyInformation.EnemyType.Ghost, "Your Past Self");
+        var ghostShot = Prefab("GhostProjectile", Set(Bullet("GhostProjectile", 9).AddComponent<GhostProjectile>(), "enemyInformation", pastSelf));
         enemyShot = Prefab("EnemyProjectile", Bullet("EnemyProjectile", 11).AddComponent<EnemyProjectile>());
         explosion = Prefab("Explosion", Sprite(Obj("Explosion", null, 0, 0, "Marker"), "explosion"));
         var g = Body(Box(Obj("Ghost", null, 0, 0, "Ghost", 8)));
-        Set(g.AddComponent<Ghost>(), "projectile", ghostShot, "enemyInformation", Info(EnemyInformation.EnemyType.Ghost, "Your Past Self"));
+        Set(g.AddComponent<Ghost>(), "projectile", ghostShot, "enemyInformation", pastSelf);
         ghost = Prefab("Ghost", g);
         slime = Foe<BaseEnemy>("Slime", null, 0, 0, 2, enemyAnim, "DeathSoundEffect", SoundEnum.SlimeDeath);
         level0To1 = Obj("Level0To1");

@@ -13,10 +13,11 @@ public class ActivateLevelZeroToOneTransition :MonoBehaviour
 	}
 
   /// <summary>
-  /// The narrative starts when this object is destroyed.
+  /// The narrative starts when this object is destroyed in its active room, not when a put-away room is destroyed.
   /// </summary>
   private void OnDestroy()
   {
+    if (!gameObject.activeInHierarchy) return;
     transition_manager_obj.SetActive(true);
     transition_manager_obj.GetComponent<LevelZeroToOneTransitionNarrative>().StartTransition();
   }

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Fires its shots in list order. stillShooting turns false only after the last shot has been
-/// launched.
+/// Fires its shots in list order. stillShooting is true from the start of each launch until the last
+/// shot has been launched.
 /// </summary>
 public class Attack : ScriptableObject {
 
@@ -20,6 +20,7 @@ public class Attack : ScriptableObject {
     }
 
     public IEnumerator LaunchAttack() {
+        stillShooting = true;
         foreach(Shot shot in shots) {
             float waitTime = shot.Shoot();
             // A shot with a wait sets the trigger halfway through it, so a 1 s wait gives 0.5 s,

@@ -104,6 +104,7 @@ public class GameManager : MonoBehaviour
         }
         else if (Input.GetKeyUp(KeyCode.Escape))
         {
+            levelManager.Paused = false;
             SceneManager.LoadScene("MainMenu");
         }
     }

@@ -22,18 +22,18 @@ public class Projectile : MonoBehaviour
     {
         if (spent) return;
         spent = true;
-        if (target.CompareTag("Ghost")) {
-            GameManager.Instance.statsManager.betrayals++;
-        } else {
-            enemy = target;
-            HitEnemy(damage);
-        }
+        enemy = target;
+        HitEnemy(damage);
         Destroy(gameObject);
     }
 
-    // Deals the damage to an enemy; anything else is left alone.
+    // Deals the damage to an enemy, or counts a betrayal against a ghost; anything else is left alone.
     protected virtual void HitEnemy(int damage)
     {
+        if (enemy.CompareTag("Ghost")) {
+            GameManager.Instance.statsManager.betrayals++;
+            return;
+        }
         BaseEnemy baseEnemy = enemy.GetComponent<BaseEnemy>();
         Simple_Enemy simpleEnemy = enemy.GetComponent<Simple_Enemy>();
         bool killed;

@@ -87,7 +87,7 @@ public class BossLoopLevelTests : Play
         Assert.NotNull(Find("Sleeper"));
     }
 
-    // Level 9 (hp 30, checkpoints 20 and 10): sleeps, drops a field, wakes with explosions, adds an attack at each; dies for 1000.
+    // Level 9 (hp 30, checkpoints 20 and 10): a relaunched attack blocks the next while it fires; sleeps, drops a field, wakes with explosions, adds an attack at each; dies for 1000.
     [Fact]
     public void Job17_BossCheckpointsAndDeath()
     {
@@ -96,6 +96,11 @@ public class BossLoopLevelTests : Play
         var boss = Get<BossEnemy>("Boss");
         var bar = new[] { "Green", "Yellow", "Red" }.Select(n => Find(n).GetComponent<UnityEngine.UI.Image>()).ToArray();
         Assert.Equal(2, Attacks(boss));
+        var attacks = (List<Attack>)Field(boss, "attacks");
+        for (int i = 0; i < 3000 && attacks.Any(a => a.stillShooting); i++) Keys(1);
+        var launch = Field(boss, "attackCoroutine");
+        for (int i = 0; i < 3000 && Field(boss, "attackCoroutine") == launch; i++) Keys(1);
+        Assert.True(((Attack)Field(boss, "currentAttack")).stillShooting);
         boss.LoseHP(10);
         Keys(45);
         Assert.Equal("It's asleep! A force field is down. (space)", Dialogue);
@@ -132,7 +137,7 @@ public class BossLoopLevelTests : Play
         Assert.NotNull(Find("PresidentBox"));
     }
 
-    // A ghost's bullet hurts the player, a shot at a ghost is a betrayal, shots at the crate count hits and a kill, an enemy bullet hurts the President.
+    // A ghost's bullet hurts the player, a shot at a ghost is a betrayal (a ghost's replay of it is not), shots at the crate count hits and a kill, an enemy bullet hurts the President.
     [Fact]
     public void Job18_ProjectilesHurtAndCount()
     {
@@ -148,6 +153,9 @@ public class BossLoopLevelTests : Play
         Keys(5);
         Assert.Equal(1, Stats.betrayals);
         Assert.All(Object.FindObjectsOfType<Ghost>(), g => Assert.Equal(5, g.hp));
+        Keys(1, "r");
+        Keys(45);
+        Assert.Equal(1, Stats.betrayals);
         Jump("f5");
         Shoot(2, "up");
         Keys(10);
@@ -321,7 +329,8 @@ public class BossLoopLevelTests : Play
         Start();
         Keys(14, "a");
         Assert.Null(Find("Uzi"));
-        Keys(14, "d");
+        IntoEastDoor();
+        Keys(30);
         Assert.Equal("0", Game.levelManager.GetCurrentLevel());
         Game.levelManager.ReloadCurrentLevel();
         Keys(20);
@@ -405,6 +414,7 @@ public class BossLoopLevelTests : Play
         Keys(120);
         Assert.True(Player.gameover);
         Assert.Equal("YOU DIED! YOU'RE A MESS!", TextOf("Title"));
+        Assert.Equal("Killed By: Your Past Self", TextOf("KilledBy"));
     }
 
     // Restarting while the death screen still fades in must leave the watch whole.

@@ -248,9 +248,12 @@ public class MenuPlayerRoomTests : Play
     public void Job07_EscapeReturnsToMainMenu()
     {
         Start();
+        Keys(70, "d");
+        Assert.True(Game.levelManager.IsPaused());
         Press("escape");
         Keys(2);
         Assert.Equal("MainMenu", Engine.SceneName);
+        Assert.Equal(1, Time.timeScale);
         Assert.NotNull(Find("Play"));
         Assert.False(Engine.QuitRequested);
     }
