@@ -14,15 +14,8 @@ public class FadeToBlackTransition : BlackoutTransition
   protected override void Update(float percentComplete)
   {
     Image image = Blackout.GetComponent<Image>();
-    if (image) {
-      Color c = image.color;
-      c.a = percentComplete;
-      image.color = c;
-    } else {
-      SpriteRenderer sprite = Blackout.GetComponent<SpriteRenderer>();
-      Color c = sprite.color;
-      c.a = percentComplete;
-      sprite.color = c;
-    }
+    Color c = image.color;
+    c.a = percentComplete;
+    image.color = c;
   }
 }

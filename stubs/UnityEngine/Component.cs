@@ -80,7 +80,6 @@ namespace UnityEngine
             Engine.Refresh(gameObject);
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform Find(string path)
         {

@@ -68,7 +68,6 @@ namespace UnityEngine
             foreach (var child in g.transform.children) Collect(child.gameObject, found);
         }
 
-        public void SendMessage(string methodName, object value = null) => Engine.Send(this, methodName, value);
 
         static IEnumerable<GameObject> Active => Engine.Objects().Where(g => g.activeInHierarchy);
         public static GameObject Find(string name) => Active.FirstOrDefault(g => g.name == name);

@@ -84,8 +84,7 @@ namespace UnityEngine
         public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static float Cos(float f) => (float)System.Math.Cos(f);
         public static float Sin(float f) => (float)System.Math.Sin(f);
-        public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static float Clamp01(float v) => Clamp(v, 0, 1);
+        public static float Clamp01(float v) => v < 0 ? 0 : v > 1 ? 1 : v;
         public static float Min(float a, float b) => a < b ? a : b;
         public static int Min(int a, int b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
