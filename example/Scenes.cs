@@ -235,7 +235,7 @@ public static class Scenes
         var title = Obj("LevelTitle", r, 0, 4.5f);
         title.AddComponent<TMPro.TextMeshProUGUI>().text = "Level 0";
         title.GetComponent<TMPro.TextMeshProUGUI>().color = new Color(1, 1, 1, 0);
-        Set(title.AddComponent<FadeIn>(), "alphaChange", 0.5f, "maxAlpha", 1f);
+        Set(title.AddComponent<FadeIn>(), "alphaChange", 0.5f);
         Gun(r, global::Gun.Weapon.Uzi, 30, -2, 0);
         Gun(r, global::Gun.Weapon.Shotgun, 6, -4, 0);
         Gun(r, global::Gun.Weapon.Laser, 3, -6, 0);
@@ -359,7 +359,7 @@ public static class Scenes
         Button(menu, "Quit", mm.QuitGame);
         var sm = Sound(Obj("Options")).GetComponent<SoundManager>();
         Button(menu, "Music", () => sm.StartSoundTrack(SoundEnum.main_theme));
-        Set(sm, "musicslider", Slider(menu, "MusicVolume", sm.SetSoundTrackVolume), "effectslider", Slider(menu, "EffectsVolume", sm.SetSoundEffectVolume));
+        Set(sm, "musicslider", Slider(menu, "MusicVolume", delegate { }), "effectslider", Slider(menu, "EffectsVolume", delegate { }));
         Slider(menu, "Volume", sm.SetGlobalVolume);
         Slider(menu, "Pitch", sm.SetSoundTrackPitch);
     }

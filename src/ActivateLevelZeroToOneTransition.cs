@@ -13,11 +13,12 @@ public class ActivateLevelZeroToOneTransition :MonoBehaviour
 	}
 
   /// <summary>
-  /// The narrative starts when this object is destroyed in its active room, not when a put-away room is destroyed.
+  /// The narrative starts when this object is destroyed in its active room, not when a put-away room
+  /// is destroyed or its scene unloads.
   /// </summary>
   private void OnDestroy()
   {
-    if (!gameObject.activeInHierarchy) return;
+    if (!gameObject.activeInHierarchy || !gameObject.scene.isLoaded) return;
     transition_manager_obj.SetActive(true);
     transition_manager_obj.GetComponent<LevelZeroToOneTransitionNarrative>().StartTransition();
   }

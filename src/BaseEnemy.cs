@@ -76,9 +76,11 @@ public class BaseEnemy : MonoBehaviour
         // Note: we are assuming that all enemies have an animator.
         // If there is an enemy that doesn't have one, add a null check.
         hp -= loss;
-        // Die runs on every hit that leaves hp at or below zero, not only the first.
-        if (hp <= 0) {
-            Assert.IsTrue(Die());
+        // Die runs once, on the hit that takes hp from above zero to zero or below. It is called
+        // outside the assertion, which builds without assertions compile out with its argument.
+        if (hp <= 0 && hp + loss > 0) {
+            bool died = Die();
+            Assert.IsTrue(died);
         }
         // Also set on the killing blow. Destroy takes effect at the end of the frame, so the
         // animator is still usable here.

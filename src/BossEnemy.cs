@@ -209,7 +209,8 @@ public class BossEnemy : BaseEnemy
             // Checkpoints trigger only on exact equality. With a checkpoint at 50, a hit from 51
             // to 48 triggers no sleep.
             if (hp <= 0) {
-                Assert.IsTrue(Die());
+                bool died = Die();
+                Assert.IsTrue(died);
             } else if (hp == checkPointOneHealth) {
                 CheckPointOne();
             } else if (hp == checkPointTwoHealth) {

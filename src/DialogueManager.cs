@@ -88,7 +88,11 @@ public class DialogueManager : MonoBehaviour
             else
             {
                 // The box hides after half a second, but the level is unpaused at once here and
-                // again when hide finishes.
+                // again when hide finishes. It replaces the sentence's own hide timer.
+                if (this.hideDialogue != null)
+                {
+                    StopCoroutine(this.hideDialogue);
+                }
                 hideDialogue = StartCoroutine(hide(.5f));
                 GameManager.Instance.levelManager.UnpauseGame();
             }

@@ -5,9 +5,9 @@ public class FadeIn : MonoBehaviour
 {
     public float alphaChange = 0.1f;
     /// <summary>
-    /// Alpha is clamped to this value.
+    /// Alpha is clamped to this value, on the colour's 0 to 1 scale: 151 of 255 by default.
     /// </summary>
-    public float maxAlpha = 151;
+    public float maxAlpha = 151 / 255f;
 
     void Update()
     {

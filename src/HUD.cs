@@ -357,6 +357,7 @@ public class HUD : MonoBehaviour
 		ShowDeathScreen();
     	// Set after ShowDeathScreen so the next FixedUpdate starts the fade.
     	deathscreenanimation = true;
+    	deathscreentimer = 0;
     	UpdateDeathScreen();
     	GameManager.Instance.ScoreManager.pause();
 		UpdateTitle("YOU DIED! YOU'RE A MESS!");

@@ -46,10 +46,14 @@ public class InputRecorder
     }
 
     /// <summary>
-    /// The run still held in lastInput has not been pushed, so it is not in the returned list.
+    /// The run still held in lastInput is pushed first, so the returned list holds every input.
     /// </summary>
     public RecordedInput Eject()
     {
+        if (lastInput != null) {
+            Push();
+            lastInput = null;
+        }
         return new RecordedInput(startingPosition, startingWeapon, startingAmmo, inputs.AsReadOnly());
     }
 

@@ -33,11 +33,10 @@ public class Player : BasePlayer
             if (input.reset) RestartLevel();
             return;
         }
-        // Recording the reset frame too closes the run before it, so Eject holds all of it.
-        recorder.Record();
         if (input.reset) {
             Rewind();
         } else {
+            recorder.Record();
             MoveAndShoot(input);
         }
     }

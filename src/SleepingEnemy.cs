@@ -49,7 +49,8 @@ public class SleepingEnemy : BaseEnemy
         // https://docs.unity3d.com/ScriptReference/Assertions.Assert.IsTrue.html
         if (currentHp <= 0)
         {
-            Assert.IsTrue(Die());
+            bool died = Die();
+            Assert.IsTrue(died);
         }
         return true;
     }

@@ -128,13 +128,13 @@ public class SoundManager : MonoBehaviour
 
   public void EffectValueChangeCheck()
   {
-    effectVolume = effectslider.value;
+    SetSoundEffectVolume(effectslider.value);
     OptionStats.effectvolume = effectslider.value;
   }
   
   public void MusicValueChangeCheck()
   {
-    musicVolume = musicslider.value;
+    SetSoundTrackVolume(musicslider.value);
     OptionStats.musicvolume = musicslider.value;
   }
 
@@ -179,7 +179,7 @@ public class SoundManager : MonoBehaviour
     //If it's not the error track
     if(request != SoundEnum.none)
     {
-      // Fades the existing source, but the new track is attached right away, so the old one fades
+      // Fades the playing track, but the new track is attached right away, so the old one fades
       // under it for 5 seconds.
       if(Camera.main.GetComponent<AudioSource>() != null)
       {
@@ -194,7 +194,9 @@ public class SoundManager : MonoBehaviour
   {
     if(Camera.main.gameObject.GetComponent<AudioSource>() != null)
     {
-      IEnumerator FadeOut = FadeOutSound(Camera.main.gameObject.GetComponent<AudioSource>(), FadeTime);
+      // The newest source is the playing track; older ones are already fading out.
+      AudioSource[] sources = Camera.main.gameObject.GetComponents<AudioSource>();
+      IEnumerator FadeOut = FadeOutSound(sources[sources.Length - 1], FadeTime);
       StartCoroutine(FadeOut);
     }
   }
@@ -222,7 +224,9 @@ public class SoundManager : MonoBehaviour
   public void SetSoundTrackVolume(float volume)
   {
     musicVolume = volume;
-    // Only changes sources already attached; new ones read musicVolume when attached.
+    // Only changes sources already attached; new ones read musicVolume when attached. Sources
+    // destroyed since (faded out, or gone with their object) are dropped first.
+    attachedTracks.RemoveAll(track => track == null);
     foreach(AudioSource track in attachedTracks)
     {
       track.volume = musicVolume;
@@ -232,6 +236,7 @@ public class SoundManager : MonoBehaviour
   public void SetSoundEffectVolume(float volume)
   {
     effectVolume = volume;
+    attachedEffects.RemoveAll(effect => effect == null);
     foreach(AudioSource effect in attachedEffects)
     {
       effect.volume = effectVolume;
@@ -246,6 +251,7 @@ public class SoundManager : MonoBehaviour
 
   public void SetSoundTrackPitch(float pitch)
   {
+    attachedTracks.RemoveAll(track => track == null);
     foreach(AudioSource track in attachedTracks)
     {
       track.pitch = pitch;

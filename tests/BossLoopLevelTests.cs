@@ -242,7 +242,7 @@ public class BossLoopLevelTests : Play
         public PlayerInput GetInput() => Q.Dequeue();
     }
 
-    // Equal frames merge into runs (the last run is still open), replay gives each run repeats + 1 frames, then the finish action.
+    // Equal frames merge into runs (the last one pushed on eject), replay gives each run repeats + 1 frames, then the finish action.
     [Fact]
     public void Rule_InputRunLengthAndReplay()
     {
@@ -252,7 +252,7 @@ public class BossLoopLevelTests : Play
         foreach (var _ in frames) rec.Record();
         var play = rec.Eject();
         Assert.Equal((new Vector3(2, 3, 0), Gun.Weapon.Uzi, 7), (play.StartingPosition, play.StartingWeapon, play.StartingAmmo));
-        Assert.Equal(new[] { 2, 0, 1 }, ((IList<InputEvents>)Field(play, "events")).Select(e => e.repeats));
+        Assert.Equal(new[] { 2, 0, 1, 0 }, ((IList<InputEvents>)Field(play, "events")).Select(e => e.repeats));
         Assert.Equal(new[] { 1f, 1, 1, 0, -1, -1, 0 }, frames.Select(_ => play.GetInput().move.x));
         int finished = 0;
         play.OnFinish(() => { finished++; play.Rewind(); });
@@ -303,7 +303,7 @@ public class BossLoopLevelTests : Play
         var title = Get<TMPro.TextMeshProUGUI>("LevelTitle");
         Assert.Equal(0.07f, title.color.a, 3);
         Keys(150);
-        Assert.Equal(1f, title.color.a);
+        Assert.Equal(151 / 255f, title.color.a);
     }
 
     // Level 1: the destroyed wall hides the overlay and its hint, and its narrative speaks.

@@ -152,7 +152,7 @@ public class DialogueScoreSoundEnemyTests : Play
         Assert.Equal(stopped, Hand);
     }
 
-    /// Menu sliders set the track's volume and pitch and OptionStats; a second start fades the old track out; the game plays at the kept volumes.
+    /// Menu sliders set the track's volume and pitch and OptionStats; each new start fades the playing track out; the game plays at the kept volumes.
     [Fact]
     public void Job12_Sound()
     {
@@ -169,6 +169,10 @@ public class DialogueScoreSoundEnemyTests : Play
         Assert.True(Printed("sound: track_main_theme (volume 0.5)"));
         Keys(125);
         Assert.Equal(0.25f, first.volume, 2);
+        var second = cam.GetComponents<AudioSource>()[1];
+        Engine.Click("Music");
+        Keys(125);
+        Assert.Equal(0.25f, second.volume, 2);
         Keys(130);
         Assert.Single(cam.GetComponents<AudioSource>());
         Slide("Volume", 0.3f);
@@ -181,7 +185,7 @@ public class DialogueScoreSoundEnemyTests : Play
         Assert.True(Printed("sound: PlayerShoot (volume 0.8)"));
     }
 
-    /// Move clears moving; the Dasher winds up, dashes and recovers; hits sound, the last one scores, dies and the body is removed.
+    /// Move clears moving; the Dasher winds up, dashes and recovers; hits sound, the killing one scores once, dies and the body is removed.
     [Fact]
     public void Job13_EnemyLifeAndAttack()
     {
@@ -207,6 +211,7 @@ public class DialogueScoreSoundEnemyTests : Play
         Assert.Equal(1, Count("sound: EnemyHit"));
         Assert.Equal(0, Count("FlameDeath"));
         int s = Score;
+        dasher.LoseHP(1);
         dasher.LoseHP(1);
         Assert.Equal((s + 100, 1), (Score, Count("sound: FlameDeath")));
         Keys(2);

@@ -23,7 +23,8 @@ namespace UnityEngine
         static readonly List<AsyncOperation> loadOps = new List<AsyncOperation>();
         static string pendingScene, asyncScene;
         static int asyncFrame;
-        static bool building, inFrame, loading;
+        static bool building, inFrame;
+        internal static bool loading;
         static int frame;
         static double accumulator;
 

@@ -24,6 +24,7 @@ namespace UnityEngine
             Engine.all.Add(this);
         }
 
+        public SceneManagement.Scene scene => new SceneManagement.Scene { isLoaded = !Engine.loading };
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parentT is null || transform.parentT.gameObject.activeInHierarchy);
         public bool CompareTag(string t) => tag == t;

@@ -36,11 +36,22 @@ namespace UnityEngine
         public AudioClip(string name) { this.name = name; }
     }
 
+    public class MissingReferenceException : System.Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class AudioSource : Behaviour
     {
+        float _volume = 1, _pitch = 1;
         public AudioClip clip;
-        public float volume = 1, pitch = 1, time;
+        public float time;
         public bool loop;
+
+        // As in the engine, a destroyed source throws when its volume or pitch is used.
+        public float volume { get => Live(_volume); set => _volume = Live(value); }
+        public float pitch { get => Live(_pitch); set => _pitch = Live(value); }
+        float Live(float value) => this ? value : throw new MissingReferenceException("The AudioSource has been destroyed");
 
         public void Play() => Engine.Print(clip != null
             ? "sound: " + clip.name + " (volume " + volume.ToString("0.##", CultureInfo.InvariantCulture) + ")"

@@ -130,4 +130,10 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName);
         public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.LoadSceneAsync(sceneName);
     }
+
+    // Not loaded while it is being unloaded or built.
+    public struct Scene
+    {
+        public bool isLoaded { get; internal set; }
+    }
 }
