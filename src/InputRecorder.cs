@@ -52,7 +52,6 @@ public class InputRecorder
     {
         if (lastInput != null) {
             Push();
-            lastInput = null;
         }
         return new RecordedInput(startingPosition, startingWeapon, startingAmmo, inputs.AsReadOnly());
     }
