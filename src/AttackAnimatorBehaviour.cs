@@ -19,7 +19,7 @@ public class AttackAnimatorBehaviour : StateMachineBehaviour
             return;
         }
         // if not paused, attacks
-        if (ShouldStillAtack(stateInfo) )
+        if (ShouldStillAttack(stateInfo) )
         {
             // will launch attack
             enemyScript.Attack();
@@ -37,7 +37,7 @@ public class AttackAnimatorBehaviour : StateMachineBehaviour
     }
 
     // only stand pause
-    protected bool ShouldStillAtack(AnimatorStateInfo animationInfo)
+    protected bool ShouldStillAttack(AnimatorStateInfo animationInfo)
     {
         // No attack while the level is paused or the enemy is stunned or in any sleep state. In
         // that case no state change is requested here.

@@ -317,9 +317,9 @@ public class BossEnemy : BaseEnemy
         List<float> angles2 = GenerateAnglesWithOffset(95, 280, 12);
 
         List<Shot> shots = GenerateShotsWithConstantWaitTime(angles, 0, 2f);
-        shots[shots.Count - 1].SetWatiTime(1);
+        shots[shots.Count - 1].SetWaitTime(1);
         shots.AddRange(GenerateShotsWithConstantWaitTime(angles2, 0, 2f));
-        shots[shots.Count - 1].SetWatiTime(1);
+        shots[shots.Count - 1].SetWaitTime(1);
         shots.AddRange(shots);
         return CreateAttackFromShotsList(shots, "StartAttack2");
     }
@@ -334,11 +334,11 @@ public class BossEnemy : BaseEnemy
 
         List<Shot> shots = GenerateShotsWithConstantWaitTime(angles, 0, 2f);
         shots.AddRange(GenerateShotsWithConstantWaitTime(angles3, 0, 2f));
-        shots[shots.Count - 1].SetWatiTime(1);
+        shots[shots.Count - 1].SetWaitTime(1);
         shots.AddRange(GenerateShotsWithConstantWaitTime(angles2, 0, 2f));
-        shots[shots.Count - 1].SetWatiTime(1);
+        shots[shots.Count - 1].SetWaitTime(1);
         shots.AddRange(shots);
-        shots[shots.Count - 1].SetWatiTime(1);
+        shots[shots.Count - 1].SetWaitTime(1);
         shots.AddRange(GenerateShotsWithConstantWaitTime(angles, 0, 2f));
         shots.AddRange(GenerateShotsWithConstantWaitTime(angles3, 0, 2f));
         return CreateAttackFromShotsList(shots, "StartAttack3");
@@ -352,16 +352,16 @@ public class BossEnemy : BaseEnemy
         List<Shot> shots = GenerateShotsWithConstantWaitTime(angles, 0, 2f);
         shots.RemoveRange(10,5);
         int count = shots.Count;
-        shots[count - 1].SetWatiTime(1);
+        shots[count - 1].SetWaitTime(1);
         shots.AddRange(GenerateShotsWithConstantWaitTime(angles, 0, 2f)); 
         // count marks where the new volley starts, so the offset indexes within that volley only.
         shots.RemoveRange(count + 20,5);
         count = shots.Count;
-        shots[count - 1].SetWatiTime(1);
+        shots[count - 1].SetWaitTime(1);
         shots.AddRange(GenerateShotsWithConstantWaitTime(angles, 0, 2f));
         shots.RemoveRange(count + 10,5);
         count = shots.Count;
-        shots[count - 1].SetWatiTime(1);
+        shots[count - 1].SetWaitTime(1);
         shots.AddRange(GenerateShotsWithConstantWaitTime(angles, 0, 2f)); 
         shots.RemoveRange(count + 20,5); 
         count = shots.Count;
@@ -387,7 +387,7 @@ public class BossEnemy : BaseEnemy
         Shot newShot;
         foreach(float angleObj in angles) {
             angle = (float) angleObj;
-            // Each angle gets its own Shot, so a later SetWatiTime changes only that one shot.
+            // Each angle gets its own Shot, so a later SetWaitTime changes only that one shot.
             newShot = (Shot) ScriptableObject.CreateInstance("Shot");
             newShot.SetValues(this.gameObject.transform, angle, speed, waitTime, this.projectile, enemyInformation);
             shots.Add(newShot);

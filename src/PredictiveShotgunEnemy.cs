@@ -35,8 +35,8 @@ public class PredictiveShotgunEnemy : ShootingEnemy
         Vector3 PrimedDirection = new Vector3(xPrime, yPrime, 0);
         PrimedDirection = Vector3.Normalize(PrimedDirection);
 
-        Vector3 spawPoint = transform.position;
-        GameObject newBullet = Instantiate(projectile, spawPoint, Quaternion.identity);
+        Vector3 spawnPoint = transform.position;
+        GameObject newBullet = Instantiate(projectile, spawnPoint, Quaternion.identity);
         newBullet.GetComponent<Rigidbody2D>().velocity = PrimedDirection * projectile_speed;
         newBullet.GetComponent<EnemyProjectile>().enemyInformation = enemyInformation;
     }

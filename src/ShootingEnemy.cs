@@ -89,8 +89,8 @@ public class ShootingEnemy : AttackingEnemy
 
         Vector3 direction = Vector3.Normalize(move.NoZ());
 
-        Vector3 spawPoint = transform.position;
-        GameObject newBullet = Instantiate(projectile, spawPoint, Quaternion.identity);
+        Vector3 spawnPoint = transform.position;
+        GameObject newBullet = Instantiate(projectile, spawnPoint, Quaternion.identity);
         newBullet.GetComponent<Rigidbody2D>().velocity = direction * projectile_speed;
         newBullet.GetComponent<EnemyProjectile>().enemyInformation = enemyInformation;
         // Returned so subclasses can derive extra bullets from it.

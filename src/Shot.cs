@@ -56,7 +56,7 @@ public class Shot : ScriptableObject
         return waitTime;
     }
 
-    public void SetWatiTime(float waitTime)
+    public void SetWaitTime(float waitTime)
     {
         this.waitTime = waitTime;
     }
