@@ -17,7 +17,7 @@ public class BatmanSpinTransition : ZoomInThenOutTransition
   {
     // Spins Rotations full turns over the transition; the modulo keeps the angle in 0 to 360, e.g.
     // 2 rotations at 0.75 gives 540 % 360 = 180.
-    Camera.transform.transform.eulerAngles = new Vector3(0, 0, Rotations * 360 * percentComplete % 360);
+    Camera.transform.eulerAngles = new Vector3(0, 0, Rotations * 360 * percentComplete % 360);
     // Rotation is set before the base zoom update for the same frame.
     base.Update(percentComplete);
   }

@@ -383,10 +383,8 @@ public class BossEnemy : BaseEnemy
 
     private List<Shot> GenerateShotsWithConstantWaitTime(List<float> angles, float waitTime, float speed) {
         List<Shot> shots = new List<Shot>();
-        float angle;
         Shot newShot;
-        foreach(float angleObj in angles) {
-            angle = (float) angleObj;
+        foreach(float angle in angles) {
             // Each angle gets its own Shot, so a later SetWaitTime changes only that one shot.
             newShot = (Shot) ScriptableObject.CreateInstance("Shot");
             newShot.SetValues(this.gameObject.transform, angle, speed, waitTime, this.projectile, enemyInformation);

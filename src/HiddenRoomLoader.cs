@@ -18,7 +18,6 @@ public class HiddenRoomLoader : MonoBehaviour
 
     protected void SpawnEnemies()
     {
-        int count = 0;
         Transform[] children = gameObject.GetComponentsInChildren<Transform>();
         foreach (Transform child in children)
         {
@@ -28,7 +27,6 @@ public class HiddenRoomLoader : MonoBehaviour
                 EnemyLoader loader = child.GetComponent<EnemyLoader>();
                 Assert.IsNotNull(loader,"EnemyLoader doesn't have script");
                 loader.LoadEnemy();
-                count += 1;
             }
         }
     }

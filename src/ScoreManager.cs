@@ -37,7 +37,7 @@ public class ScoreManager : MonoBehaviour
   {
     GameObject textObj = GameObject.FindWithTag("HUDScore");
     Assert.IsNotNull(textObj,"couldn't find score object");
-    scoreText = (Text) textObj.GetComponent<Text>();
+    scoreText = textObj.GetComponent<Text>();
     Assert.IsNotNull(scoreText, "couldn't find text attached to score object");
   }
   

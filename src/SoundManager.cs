@@ -196,8 +196,7 @@ public class SoundManager : MonoBehaviour
     {
       // The newest source is the playing track; older ones are already fading out.
       AudioSource[] sources = Camera.main.gameObject.GetComponents<AudioSource>();
-      IEnumerator FadeOut = FadeOutSound(sources[sources.Length - 1], FadeTime);
-      StartCoroutine(FadeOut);
+      StartCoroutine(FadeOutSound(sources[sources.Length - 1], FadeTime));
     }
   }
 
@@ -266,8 +265,7 @@ public class SoundManager : MonoBehaviour
       if (track != null)
       {
         // interval is not used; every track reverses at speed 4.
-        IEnumerator Rewind = ReverseSound(track, 4.0f);
-        StartCoroutine(Rewind);
+        StartCoroutine(ReverseSound(track, 4.0f));
       }
     }
   }

@@ -9,7 +9,7 @@ public class StarShootingEnemy : ShootingEnemy
     /// <summary>
     /// Spawn distance from the centre: 0.25 on the axes, about 0.354 on the diagonals.
     /// </summary>
-    protected float offset = (float) 0.25;
+    protected float offset = 0.25f;
     public override void Attack()
     {
         GameManager.Instance.soundManager.AttachSound(gameObject, SoundEnum.EnemyShoot, false, 1);
