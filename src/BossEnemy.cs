@@ -373,9 +373,9 @@ public class BossEnemy : BaseEnemy
     /// <summary>
     /// endVal is included when a step lands on it, so 90 to 150 by 5 gives 13 values.
     /// </summary>
-    private List<float> GenerateAnglesWithOffset(float startVal, float endVal,  float angle) {
+    private List<float> GenerateAnglesWithOffset(float startVal, float endVal,  float step) {
         List<float> angles = new List<float>();
-        for (float i = startVal; i <= endVal; i+= angle) {
+        for (float i = startVal; i <= endVal; i+= step) {
             angles.Add(i);
         }
         return angles;

@@ -49,13 +49,13 @@ public class ChasingEnemy : MonoBehaviour
                 }
 
                 // move it
-                Vector3 subVP = playerPos.position - transform.position;
-                if (subVP.magnitude < distance) {
+                Vector3 toPlayer = playerPos.position - transform.position;
+                if (toPlayer.magnitude < distance) {
                     GetComponent<Rigidbody2D>().velocity = Vector3.zero;
                 } else {
-                    Vector3 subVPNorm = Vector3.Normalize(subVP.NoZ());
-                    Vector3 subVPNormalized = maxVelocity * subVPNorm;
-                    GetComponent<Rigidbody2D>().velocity = subVPNormalized;
+                    Vector3 direction = Vector3.Normalize(toPlayer.NoZ());
+                    Vector3 velocity = maxVelocity * direction;
+                    GetComponent<Rigidbody2D>().velocity = velocity;
                 }
             }
         }

@@ -90,9 +90,9 @@ public class ChasingShootingScript : MonoBehaviour
     private void FireShot(Vector3 direction)
     {
         // spawn the projectile in this direction
-        Vector3 playerToShoot = transform.position + direction;
-        GameObject bullet = Instantiate(projectile, playerToShoot, Quaternion.identity);
-        Vector3 velocity = GetVelocity(playerToShoot);
+        Vector3 spawnPoint = transform.position + direction;
+        GameObject bullet = Instantiate(projectile, spawnPoint, Quaternion.identity);
+        Vector3 velocity = GetVelocity(spawnPoint);
         bullet.GetComponent<Rigidbody2D>().velocity = velocity;
         bullet.GetComponent<EnemyProjectile>().enemyInformation = enemyInformation;
     }
@@ -102,7 +102,7 @@ public class ChasingShootingScript : MonoBehaviour
     /// </summary>
     private Vector3 GetVelocity(Vector3 vec)
     {
-        Vector3 angle = new Vector3(vec.x - transform.position.x, vec.y - transform.position.y, 0);
-        return Vector3.ClampMagnitude(100 * angle, projectile_speed);
+        Vector3 direction = new Vector3(vec.x - transform.position.x, vec.y - transform.position.y, 0);
+        return Vector3.ClampMagnitude(100 * direction, projectile_speed);
     }
 }

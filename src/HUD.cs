@@ -313,9 +313,9 @@ public class HUD : MonoBehaviour
       remaining = 0.0f;
     }
 
-    float multi = remaining / healthChunk;
+    float fill = remaining / healthChunk;
 
-    healthBar.GetComponent<Image> ().fillAmount = multi;
+    healthBar.GetComponent<Image> ().fillAmount = fill;
   }
 
   public void GiveBattery(bool hasBattery)

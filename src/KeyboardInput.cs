@@ -8,15 +8,15 @@ public class KeyboardInput : IPlayerInputSource
 
         // Each direction gives a pressed-this-frame flag followed by a held flag; PlayerInput
         // receives them in this up, left, down, right order.
-        bool OldfireUp = Input.GetButtonDown("FireUp");
+        bool fireUpPressed = Input.GetButtonDown("FireUp");
         bool fireUp = Input.GetButton("FireUp");
-        bool OldfireLeft = Input.GetButtonDown("FireLeft");
+        bool fireLeftPressed = Input.GetButtonDown("FireLeft");
         bool fireLeft = Input.GetButton("FireLeft");
-        bool OldfireDown = Input.GetButtonDown("FireDown");
+        bool fireDownPressed = Input.GetButtonDown("FireDown");
         bool fireDown = Input.GetButton("FireDown");
-        bool OldfireRight = Input.GetButtonDown("FireRight");
+        bool fireRightPressed = Input.GetButtonDown("FireRight");
         bool fireRight = Input.GetButton("FireRight");
-        bool[] fireInput = {OldfireUp, fireUp, OldfireLeft, fireLeft, OldfireDown, fireDown, OldfireRight, fireRight};
+        bool[] fireInput = {fireUpPressed, fireUp, fireLeftPressed, fireLeft, fireDownPressed, fireDown, fireRightPressed, fireRight};
         // Reset is edge triggered, firing only on the frame the button goes down.
         bool reset = Input.GetButtonDown("Fire3");
 

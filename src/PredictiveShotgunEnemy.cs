@@ -25,8 +25,8 @@ public class PredictiveShotgunEnemy : ShootingEnemy
         float Cos = Mathf.Cos(angleOffset * Mathf.PI / 180);
         float Sin = Mathf.Sin(angleOffset * Mathf.PI / 180);
 
-        Vector3 temp = bullet.GetComponent<Rigidbody2D>().velocity;
-        Vector3 direction = Vector3.Normalize(temp.NoZ());
+        Vector3 velocity = bullet.GetComponent<Rigidbody2D>().velocity;
+        Vector3 direction = Vector3.Normalize(velocity.NoZ());
 
         // Standard 2D rotation. Positive angles turn counterclockwise.
         float xPrime = (direction.x * Cos - direction.y * Sin);

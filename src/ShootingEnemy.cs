@@ -99,7 +99,7 @@ public class ShootingEnemy : AttackingEnemy
 
     private Vector3 GetVelocity(Vector3 vec)
     {
-        Vector3 angle = new Vector3(vec.x - transform.position.x, vec.y - transform.position.y,0);
-        return Vector3.ClampMagnitude(100 * angle, projectile_speed);
+        Vector3 direction = new Vector3(vec.x - transform.position.x, vec.y - transform.position.y,0);
+        return Vector3.ClampMagnitude(100 * direction, projectile_speed);
     }
 }

@@ -36,9 +36,9 @@ public class StarShootingEnemy : ShootingEnemy
     protected Vector3 GetVelocity(Vector3 vec, float speed)
     {
         // finds a normalized vector from transform.position to passed argument
-        Vector3 normalizedDirection = new Vector3(vec.x - transform.position.x, vec.y - transform.position.y, 0);
+        Vector3 direction = new Vector3(vec.x - transform.position.x, vec.y - transform.position.y, 0);
         // Normalised so diagonal and axis bullets move at the same speed.
-        return Vector3.Normalize(normalizedDirection) * speed;
+        return Vector3.Normalize(direction) * speed;
     }
 
     private Vector3[] StarProjectileLocations()
