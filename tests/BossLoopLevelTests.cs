@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// Jobs 15-22: moving and sleeping enemies, the boss, projectiles, game over, the time loop, level objects, levels.
+// Moving and sleeping enemies, the boss, projectiles, game over, the time loop, level objects, levels.
 public class BossLoopLevelTests : Play
 {
     static Vector3 Pos(string name) => Find(name).transform.position;
@@ -21,7 +21,7 @@ public class BossLoopLevelTests : Play
     }
 
     [Fact]
-    public void Job15_DasherAndChaserCloseInAndHurtOnContact()
+    public void DasherAndChaserCloseInAndHurtOnContact()
     {
         Start();
         Jump("f1");
@@ -37,7 +37,7 @@ public class BossLoopLevelTests : Play
 
     // Level 2: the hunter closes to its distance and fires, the blob chases and bites, the turret turns; two shots kill the blob.
     [Fact]
-    public void Job15_HunterBlobAndTurret()
+    public void HunterBlobAndTurret()
     {
         Start();
         Jump("f2");
@@ -57,7 +57,7 @@ public class BossLoopLevelTests : Play
 
     // Level 3: the assassin walks into the President; his death ends the game.
     [Fact]
-    public void Job15_19_AssassinKillsThePresident()
+    public void AssassinKillsThePresident()
     {
         Start();
         Jump("f3");
@@ -69,7 +69,7 @@ public class BossLoopLevelTests : Play
 
     // Level 3: the Sleeper at 0 hp sleeps its 200 frames, ignoring hits, then wakes with its 3 hp.
     [Fact]
-    public void Job16_SleeperSleepsForItsTimeThenWakesWithFullHp()
+    public void SleeperSleepsForItsTimeThenWakesWithFullHp()
     {
         Start();
         Jump("f3");
@@ -89,7 +89,7 @@ public class BossLoopLevelTests : Play
 
     // Level 9 (hp 30, checkpoints 20 and 10): a relaunched attack blocks the next while it fires; sleeps, drops a field, wakes with explosions, adds an attack at each; dies for 1000.
     [Fact]
-    public void Job17_BossCheckpointsAndDeath()
+    public void BossCheckpointsAndDeath()
     {
         Start();
         Jump("f9");
@@ -139,7 +139,7 @@ public class BossLoopLevelTests : Play
 
     // A ghost's bullet hurts the player, a shot at a ghost is a betrayal (a ghost's replay of it is not), shots at the crate count hits and a kill, an enemy bullet hurts the President.
     [Fact]
-    public void Job18_ProjectilesHurtAndCount()
+    public void ProjectilesHurtAndCount()
     {
         Start();
         Keys(20, "d");
@@ -170,7 +170,7 @@ public class BossLoopLevelTests : Play
 
     // The level 2 sample session: killed by a Double Star bullet, then r restarts the level.
     [Fact]
-    public void Job19_DeathScreenAndRestart()
+    public void DeathScreenAndRestart()
     {
         Start();
         Jump("f2");
@@ -204,7 +204,7 @@ public class BossLoopLevelTests : Play
     [InlineData(100, 99, "99% [Mildly Impressive]")]
     [InlineData(4, 4, "100% [You cleaned up]")]
     [InlineData(1, 3, "300% [#ShotgunSkillz]")]
-    public void Rule_AccuracyMessageBands(int fired, int hit, string shown)
+    public void AccuracyMessageBands(int fired, int hit, string shown)
     {
         Start();
         Stats.shotsFired = fired;
@@ -215,7 +215,7 @@ public class BossLoopLevelTests : Play
 
     // The run (20 d, up, rest) is replayed by a ghost every 22 frames from where it began.
     [Fact]
-    public void Job20_TimeLoopReplaysTheLastRun()
+    public void TimeLoopReplaysTheLastRun()
     {
         Start();
         Jump("f2");
@@ -244,7 +244,7 @@ public class BossLoopLevelTests : Play
 
     // Equal frames merge into runs (the last one pushed on eject), replay gives each run repeats + 1 frames, then the finish action.
     [Fact]
-    public void Rule_InputRunLengthAndReplay()
+    public void InputRunLengthAndReplay()
     {
         PlayerInput I(float x) => new PlayerInput(new Vector2(x, 0), new bool[8], false);
         var frames = new[] { I(1), I(1), I(1), I(0), I(-1), I(-1), I(0) };
@@ -262,7 +262,7 @@ public class BossLoopLevelTests : Play
 
     // Room 6: the wall cracks and opens its hidden room of slimes; the elevator's destruction takes the player to level 1.
     [Fact]
-    public void Job21_Room6WallHiddenRoomAndElevator()
+    public void Room6WallHiddenRoomAndElevator()
     {
         Start();
         IntoEastDoor();
@@ -290,7 +290,7 @@ public class BossLoopLevelTests : Play
     }
 
     [Fact]
-    public void Job21_Level0Decor()
+    public void Level0Decor()
     {
         Start();
         Assert.Contains(Get<SpriteRenderer>("Rocks").sprite.name, new[] { "rocks1", "rocks2", "rocks3" });
@@ -308,7 +308,7 @@ public class BossLoopLevelTests : Play
 
     // Level 1: the destroyed wall hides the overlay and its hint, and its narrative speaks.
     [Fact]
-    public void Job21_Level1WallOpensThePassage()
+    public void Level1WallOpensThePassage()
     {
         Start();
         Jump("f1");
@@ -324,7 +324,7 @@ public class BossLoopLevelTests : Play
 
     // After Room 6 was visited, reloading level 0 must land in a fresh Room 1 (the elevator's OnDestroy must not fire the level 1 transition).
     [Fact]
-    public void Job22_ReloadCurrentLevelAndGetCurrentLevel()
+    public void ReloadCurrentLevelAndGetCurrentLevel()
     {
         Start();
         Keys(14, "a");
@@ -343,7 +343,7 @@ public class BossLoopLevelTests : Play
 
     // The example's rooms pass; a neighbour that doesn't name Room 6 back and a side without its door are reported.
     [Fact]
-    public void Job22_RoomIntegrityCheck()
+    public void RoomIntegrityCheckReportsMisconfiguredRooms()
     {
         RoomIntegrityCheck.AssertRoomsProperlyConfigured();
         Assert.False(Printed("ERROR"));
@@ -358,7 +358,7 @@ public class BossLoopLevelTests : Play
 
     // 30 -> 19 passes checkpoint one (20) without sleeping; 19 -> 10 hits checkpoint two exactly.
     [Fact]
-    public void Rule_BossCheckpointsOnlyOnExactHp()
+    public void BossCheckpointsOnlyOnExactHp()
     {
         Start();
         Jump("f9");
@@ -379,7 +379,7 @@ public class BossLoopLevelTests : Play
 
     // With both dynamite the checkpoints show the dynamite lines and the force fields stay up.
     [Fact]
-    public void Rule_BossDynamiteKeepsTheForceFields()
+    public void BossDynamiteKeepsTheForceFields()
     {
         Start();
         Keys(31, "s");
@@ -404,7 +404,7 @@ public class BossLoopLevelTests : Play
 
     // A ghost's Basic shot carries no EnemyInformation of its own: the kill must still end in the death screen.
     [Fact]
-    public void Rule_GhostShotKillsThePlayer()
+    public void GhostShotKillsThePlayer()
     {
         Start();
         Keys(20, "d");
@@ -419,7 +419,7 @@ public class BossLoopLevelTests : Play
 
     // Restarting while the death screen still fades in must leave the watch whole.
     [Fact]
-    public void Rule_QuickRestartLeavesTheWatchWhole()
+    public void QuickRestartLeavesTheWatchWhole()
     {
         Start();
         Jump("f3");

@@ -18,7 +18,7 @@ public class DialogueScoreSoundEnemyTests : Play
 
     /// Walking into Level 0's frozen welcome: typed a character a frame, Space completes, Space dismisses; then the unfrozen hint times out.
     [Fact]
-    public void Job08_Dialogue()
+    public void DialogueTypesCompletesAndDismisses()
     {
         Start();
         Keys(45, "d");
@@ -45,7 +45,7 @@ public class DialogueScoreSoundEnemyTests : Play
 
     /// The President's line shows his box; Room 6's wall narrative says its hint twice, then its second line.
     [Fact]
-    public void Job08_NarrativeSpeakers()
+    public void NarrativeSpeakers()
     {
         Start();
         Press("f3");
@@ -69,7 +69,7 @@ public class DialogueScoreSoundEnemyTests : Play
 
     /// While a frozen dialogue pauses Level 1, the chaser stands and no one counts toward a shot or dash; the boss idles too.
     [Fact]
-    public void Job09_Pause()
+    public void FrozenDialoguePausesEnemies()
     {
         Start();
         Press("f1");
@@ -102,7 +102,7 @@ public class DialogueScoreSoundEnemyTests : Play
 
     /// 100000, -10 a half second, +100 a kill, +1000 the boss, frozen on game over, 100000 again on reset.
     [Fact]
-    public void Job10_Score()
+    public void ScoreTicksAddsFreezesAndResets()
     {
         Start();
         Assert.Equal(100000, Score);
@@ -129,7 +129,7 @@ public class DialogueScoreSoundEnemyTests : Play
 
     /// The watch ticks while shown, rewinds to 0 with the soundtrack reversed, and shatters on the death screen.
     [Fact]
-    public void Job11_Watch()
+    public void WatchTicksRewindsAndShatters()
     {
         Start();
         Keys(50);
@@ -154,7 +154,7 @@ public class DialogueScoreSoundEnemyTests : Play
 
     /// Menu sliders set the track's volume and pitch and OptionStats; each new start fades the playing track out; the game plays at the kept volumes.
     [Fact]
-    public void Job12_Sound()
+    public void SlidersSetVolumeAndNewTracksFadeTheOld()
     {
         Start("MainMenu");
         Engine.Click("Music");
@@ -187,7 +187,7 @@ public class DialogueScoreSoundEnemyTests : Play
 
     /// Move clears moving; the Dasher winds up, dashes and recovers; hits sound, the killing one scores once, dies and the body is removed.
     [Fact]
-    public void Job13_EnemyLifeAndAttack()
+    public void EnemyLifeAndAttack()
     {
         Start();
         Press("f1");
@@ -224,7 +224,7 @@ public class DialogueScoreSoundEnemyTests : Play
 
     /// The Shooter leads the moving player; the star shooters fire 8 and 16 ways, the turret 3 shots 20 degrees apart.
     [Fact]
-    public void Job14_ShootingEnemies()
+    public void ShootingEnemies()
     {
         Start();
         Press("f1");
@@ -250,7 +250,7 @@ public class DialogueScoreSoundEnemyTests : Play
 
     /// A stun holds the Shooter's count; sleep resets the Sleeper's, so it waits a full round after waking.
     [Fact]
-    public void Job14_StunAndSleepStopTimers()
+    public void StunAndSleepStopTimers()
     {
         Start();
         Press("f1");
@@ -271,7 +271,7 @@ public class DialogueScoreSoundEnemyTests : Play
 
     /// The score stops at 0 instead of going negative.
     [Fact]
-    public void Rule_ScoreClampedAtZero()
+    public void ScoreClampedAtZero()
     {
         Start();
         Game.ScoreManager.AddScore(-99995);
@@ -283,7 +283,7 @@ public class DialogueScoreSoundEnemyTests : Play
 
     /// A death sound missing from the library logs an error and plays nothing.
     [Fact]
-    public void Rule_UnknownSound()
+    public void UnknownSoundLogsAnError()
     {
         Start();
         Press("f1");
@@ -294,7 +294,7 @@ public class DialogueScoreSoundEnemyTests : Play
 
     /// A new line replaces one still typing, and the old line's hide timer does not close it early.
     [Fact]
-    public void Rule_NewLineWhileTyping()
+    public void NewLineWhileTyping()
     {
         Start();
         Game.dialogueManager.Display(DialogueSpeaker.Janitor, "first line", 1, false);

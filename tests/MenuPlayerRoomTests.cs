@@ -29,7 +29,7 @@ public class MenuPlayerRoomTests : Play
 
 
     [Fact]
-    public void Job01_MenuPlayResetsStatsPulsesLoadingAndLoadsCutSceneThenGame()
+    public void MenuPlayResetsStatsPulsesLoadingAndLoadsCutSceneThenGame()
     {
         Start("MainMenu");
         StatsManager.Instance.shotsFired = 7;
@@ -48,7 +48,7 @@ public class MenuPlayerRoomTests : Play
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
-    public void Job01_QuitButtonOrEscapeEndsTheProgram(bool button)
+    public void QuitButtonOrEscapeEndsTheProgram(bool button)
     {
         Start("MainMenu");
         Assert.False(Engine.QuitRequested);
@@ -57,7 +57,7 @@ public class MenuPlayerRoomTests : Play
     }
 
     [Fact]
-    public void Job02_GameStartMakesManagersFirstRoomAndHidesWatchAndDeathScreen()
+    public void GameStartMakesManagersFirstRoomAndHidesWatchAndDeathScreen()
     {
         Start();
         Assert.Single(Object.FindObjectsOfType<GameManager>());
@@ -76,7 +76,7 @@ public class MenuPlayerRoomTests : Play
     }
 
     [Fact]
-    public void Job03_PlayerMovesAndShootsEachWeapon()
+    public void PlayerMovesAndShootsEachWeapon()
     {
         Start();
         Keys(10, "s");
@@ -112,7 +112,7 @@ public class MenuPlayerRoomTests : Play
     }
 
     [Fact]
-    public void Job04_PickupsWithSoundAndHudIcon()
+    public void PickupsWithSoundAndHudIcon()
     {
         Start();
         Assert.Equal("gun_laser", Obj("Laser").GetComponent<SpriteRenderer>().sprite.name);
@@ -138,7 +138,7 @@ public class MenuPlayerRoomTests : Play
     }
 
     [Fact]
-    public void Job04_HealthPackCapsHeartsAtFive()
+    public void HealthPackCapsHeartsAtFive()
     {
         Start();
         Keys(32, "s");
@@ -149,7 +149,7 @@ public class MenuPlayerRoomTests : Play
     }
 
     [Fact]
-    public void Job05_LockedDoorOpensWithKeyAndRoomsKeepTheirState()
+    public void LockedDoorOpensWithKeyAndRoomsKeepTheirState()
     {
         Start();
         Keys(25, "w");
@@ -174,7 +174,7 @@ public class MenuPlayerRoomTests : Play
     }
 
     [Fact]
-    public void Job05_LockedDoorWithoutKeyStaysAndSaysSo()
+    public void LockedDoorWithoutKeyStaysAndSaysSo()
     {
         Start();
         Keys(48, "w");
@@ -193,7 +193,7 @@ public class MenuPlayerRoomTests : Play
     [InlineData(TransitionStyle.BatmanSpin, "swipe zoom spin")]
     [InlineData(TransitionStyle.FadeToBlack, "black fade")]
     [InlineData(TransitionStyle.BlackFrames, "black")]
-    public void Job06_EachTransitionStyleBringsCameraAndPlayerToTheNewRoom(TransitionStyle style, string midway)
+    public void EachTransitionStyleBringsCameraAndPlayerToTheNewRoom(TransitionStyle style, string midway)
     {
         Scenes.Transition = style;
         Start();
@@ -214,7 +214,7 @@ public class MenuPlayerRoomTests : Play
     }
 
     [Fact]
-    public void Job06_RequestDuringATransitionIsDropped()
+    public void RequestDuringATransitionIsDropped()
     {
         Start();
         IntoEastDoor();
@@ -232,7 +232,7 @@ public class MenuPlayerRoomTests : Play
     [InlineData("f3", 300, "3", true)]
     [InlineData("f5", 500, "5", true)]
     [InlineData("f9", 900, "9", true)]
-    public void Job07_DebugKeysJumpToRoomOneOfTheLevel(string key, float y, string level, bool watch)
+    public void DebugKeysJumpToRoomOneOfTheLevel(string key, float y, string level, bool watch)
     {
         Start();
         Keys(5, "d");
@@ -245,7 +245,7 @@ public class MenuPlayerRoomTests : Play
     }
 
     [Fact]
-    public void Job07_EscapeReturnsToMainMenu()
+    public void EscapeReturnsToMainMenu()
     {
         Start();
         Keys(70, "d");
