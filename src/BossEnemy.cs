@@ -144,7 +144,7 @@ public class BossEnemy : BaseEnemy
     private IEnumerator SetOffExplosion(float waitTime, int numExplosions) {
         for (int i = 0; i < numExplosions; i++) {
             // The Vector2 cast drops z, so each explosion sits at z = 0.
-            explosions.Add(Instantiate(explosion, (Vector3) ((Vector2) transform.position + Random.insideUnitCircle), Quaternion.identity));
+            explosions.Add(Instantiate(explosion, (Vector2) transform.position + Random.insideUnitCircle, Quaternion.identity));
             // The integer Range excludes its maximum, giving 0 or 1: about half the explosions
             // play a sound.
             if (Random.Range(0, 2) == 0) {
@@ -291,7 +291,6 @@ public class BossEnemy : BaseEnemy
         // Checkpoints later add BackAndForthAttack and GapArcAttack.
         attacks.Add(QuadArcAttack());
         attacks.Add(QuadZigZagAttack());
-        return;
     }
 
     /* ---------------------------------------------------------------------- */
